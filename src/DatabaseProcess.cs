@@ -1431,15 +1431,15 @@ namespace GARTAREX.Library
 				// Flags are removed from the largest down by comparison and subtraction. This only
 				// decodes correctly if every member is a distinct bit and larger members hold
 				// higher bits.
-				if(parameterType >= ParameterTypeEnum.Code)
-				{
-					parameterType -= ParameterTypeEnum.Code;
-					custom = true;
-				}
-
 				if(parameterType >= ParameterTypeEnum.Custom)
 				{
 					parameterType -= ParameterTypeEnum.Custom;
+					custom = true;
+				}
+
+				if(parameterType >= ParameterTypeEnum.Code)
+				{
+					parameterType -= ParameterTypeEnum.Code;
 					code = true;
 				}
 
