@@ -686,6 +686,9 @@ namespace GARTAREX.Library
 				{
 					if(!dataSet.Tables.Contains(tableNames[i]))
 						dataSet.Tables.Add(tableNames[i]);
+					// The fill puts result set i into the table named "Table", "Table1", ..., so the named
+					// table carries that name during the fill.
+					dataSet.Tables[tableNames[i]].TableName = "Table" + (i == 0 ? "" : i.ToString());
 				}
 
 				ParametersCollectionAssembly _Parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Select); 
@@ -700,6 +703,9 @@ namespace GARTAREX.Library
 				}
 				else
 					this.Select(dataSet, selectSP, null);
+
+				for(i=0;i<tableNames.Length;i++)
+					dataSet.Tables["Table" + (i == 0 ? "" : i.ToString())].TableName = tableNames[i];
 
 				return _ReturnValue;
 			}
