@@ -9,7 +9,7 @@ namespace SqlServer
 {
     public class Session
     {
-        private const byte SqlBatch = 0x01, Rpc = 0x03, Attention = 0x06, Login = 0x10, PreLogin = 0x12;
+        private const byte Rpc = 0x03, Attention = 0x06, Login = 0x10, PreLogin = 0x12;
         private const byte DoneToken = 0xFD, DoneProc = 0xFE, DoneInProc = 0xFF;
         private const ushort SelectCommand = 0xC1;
 
@@ -35,16 +35,19 @@ namespace SqlServer
                     byte type = message.Value.Type;
                     if (type == PreLogin)
                         WritePreLogin(reply);
-                    else if (type == Login && !LogIn(new TdsReader(message.Value.Data), reply))
+                    else if (type == Login)
                     {
-                        _Tds.Send(reply.ToArray());
-                        break;
+                        if (!LogIn(new TdsReader(message.Value.Data), reply))
+                        {
+                            _Tds.Send(reply.ToArray());
+                            break;
+                        }
                     }
                     else if (type == Rpc)
                         Call(new TdsReader(message.Value.Data), reply);
                     else if (type == Attention)
                         reply.Done(DoneToken, 0x20, 0, 0);
-                    else if (type != Login)
+                    else
                     {
                         reply.Error(50000, "The SQL Server stand-in runs stored procedures only.", "");
                         reply.Done(DoneToken, TdsWriter.DoneError, 0, 0);
