@@ -407,7 +407,7 @@ namespace GARTAREX.Library
 			{	
 				ParametersCollectionAssembly parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Execute); 
 
-				if(parameters[ParameterTypeEnum.Execute]!=null)
+				if(parameters!=null && parameters[ParameterTypeEnum.Execute]!=null)
 				{
 					foreach(Parameters _ExecuteParameters in parameters[ParameterTypeEnum.Execute])
 						returnValue += this.ExecuteParam(ExecuteSP, _ExecuteParameters, ParameterTypeEnum.Execute);
@@ -547,7 +547,7 @@ namespace GARTAREX.Library
 				
 				ParametersCollectionAssembly parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Execute);
 
-				if(parameters[ParameterTypeEnum.Execute]!=null)
+				if(parameters!=null && parameters[ParameterTypeEnum.Execute]!=null)
 				{
 					foreach(Parameters _ExecuteParameters in parameters[ParameterTypeEnum.Execute])
 						returnValue += this.ExecuteParam(ExecuteSP, _ExecuteParameters, ParameterTypeEnum.Execute);
@@ -613,9 +613,11 @@ namespace GARTAREX.Library
 							Parameters _SelectParameters = parameters[ParameterTypeEnum.Select][0]; 
 							returnValue += this.Select(dataSet, selectSP, _SelectParameters);
 						}
+						else
+							returnValue += this.Select(dataSet, selectSP, null);
 					}
 					else
-						this.Select(dataSet, selectSP, null);
+						returnValue += this.Select(dataSet, selectSP, null);
 					for(int i=0;i<tableNames.Length;i++)
 					{
 						if(tableNames.GetValue(i).ToString().Trim() == "" || tableNames.GetValue(i).ToString() == null)
@@ -650,9 +652,11 @@ namespace GARTAREX.Library
 						Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
 						_ReturnValue += this.Select(sourceTable, selectSP, _SelectParameters);
 					}
+					else
+						_ReturnValue += this.Select(sourceTable, selectSP, null);
 				}
 				else
-					this.Select(sourceTable, selectSP, null);
+					_ReturnValue += this.Select(sourceTable, selectSP, null);
 
 				RemoveDBNullFromDataTable(sourceTable);
 
@@ -700,9 +704,11 @@ namespace GARTAREX.Library
 						Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
 						_ReturnValue += this.Select(dataSet, selectSP, _SelectParameters);
 					}
+					else
+						_ReturnValue += this.Select(dataSet, selectSP, null);
 				}
 				else
-					this.Select(dataSet, selectSP, null);
+					_ReturnValue += this.Select(dataSet, selectSP, null);
 
 				for(i=0;i<tableNames.Length;i++)
 					dataSet.Tables["Table" + (i == 0 ? "" : i.ToString())].TableName = tableNames[i];
@@ -730,9 +736,9 @@ namespace GARTAREX.Library
 					{
 						if(row[i] == DBNull.Value) 
 						{
-							// DateTime and binary columns keep DBNull, because neither 0 nor ""
+							// DateTime, Boolean, Guid and binary columns keep DBNull, because neither 0 nor ""
 							// can be stored in them.
-							if(table.Columns[i].DataType.FullName == "System.DateTime" || table.Columns[i].DataType.FullName == "System.Byte" || table.Columns[i].DataType.FullName == "System.Byte[]")
+							if(table.Columns[i].DataType.FullName == "System.DateTime" || table.Columns[i].DataType.FullName == "System.Boolean" || table.Columns[i].DataType.FullName == "System.Guid" || table.Columns[i].DataType.FullName == "System.Byte" || table.Columns[i].DataType.FullName == "System.Byte[]")
 							{
 							}
 							else if(table.Columns[i].DataType.FullName == "System.Int32" || table.Columns[i].DataType.FullName == "System.Decimal" || table.Columns[i].DataType.FullName == "System.Double" || table.Columns[i].DataType.FullName == "System.Int16" || table.Columns[i].DataType.FullName == "System.Int64" || table.Columns[i].DataType.FullName == "System.Single" || table.Columns[i].DataType.FullName == "System.UInt16" || table.Columns[i].DataType.FullName == "System.UInt32" || table.Columns[i].DataType.FullName == "System.UInt64")
@@ -1128,7 +1134,7 @@ namespace GARTAREX.Library
 					{
 						// Binary, VarBinary and Image values arrive as Base64 text and are decoded
 						// after the handler runs. Without a handler no decoding happens.
-						if((parameters[i].SqlDbType.ToString() == "Image" || parameters[i].SqlDbType.ToString() == "Binary" || parameters[i].SqlDbType.ToString() == "VarBinary") && args.Parameters[i].Value != null)
+						if((parameters[i].SqlDbType.ToString() == "Image" || parameters[i].SqlDbType.ToString() == "Binary" || parameters[i].SqlDbType.ToString() == "VarBinary") && args.Parameters[i].Value != null && args.Parameters[i].Value != DBNull.Value)
 						{
 							byte[] b = Convert.FromBase64String(args.Parameters[i].Value.ToString());
 							args.Parameters[i].Value = b;
@@ -1520,6 +1526,7 @@ namespace GARTAREX.Library
 				{
 					this._Connection.Close();
 					this._Connection.Dispose();
+					this._Connection = null;
 				}
 			}
 			catch(Exception e)

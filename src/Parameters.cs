@@ -445,7 +445,8 @@ namespace GARTAREX.Library
 
             // The picture is decoded and then re-encoded in the chosen format, so the stored bytes
             // are a re-save of the file, not a byte copy of it.
-            System.Drawing.Image.FromFile(path).Save(stream, fomat);
+            using (System.Drawing.Image image = System.Drawing.Image.FromFile(path))
+                image.Save(stream, fomat);
             return this.AddImage(name, stream, fomat);
         }
 

@@ -77,7 +77,8 @@ namespace GARTAREX.Library.Tests
 
             Assert.Equal(2, process.Execute("item_add", xml));
             Assert.Equal(2, process.Execute("item_raise", "<ParametersInfo></ParametersInfo>"));
-            Assert.Equal("apple|\t11|\t|\npear|\t21|\t|\n", Prices());
+            Assert.Equal(2, process.Execute("item_raise", "<ParametersInfo/>"));
+            Assert.Equal("apple|\t12|\t|\npear|\t22|\t|\n", Prices());
         }
 
         [Fact]
@@ -114,14 +115,35 @@ namespace GARTAREX.Library.Tests
             DataSet byString = new DataSet();
             DataSet byArray = new DataSet();
 
-            process.SelectData(byString, "Items|", "item_summary", "<ParametersInfo/>");
-            process.SelectData(byArray, new[] { "Items", "Counts" }, "item_summary", "<ParametersInfo/>");
+            Assert.Equal(2, process.SelectData(byString, "Items|", "item_summary", "<ParametersInfo></ParametersInfo>"));
+            Assert.Equal(2, process.SelectData(byArray, new[] { "Items", "Counts" }, "item_summary", "<ParametersInfo/>"));
 
             Assert.Equal("pear", byString.Tables["Items"].Rows[1]["ItemName"]);
             Assert.Equal(2L, byString.Tables["RESULT1"].Rows[0]["ItemCount"]);
             Assert.Equal(2, byArray.Tables.Count);
             Assert.Equal("pear", byArray.Tables["Items"].Rows[1]["ItemName"]);
             Assert.Equal(2L, byArray.Tables["Counts"].Rows[0]["ItemCount"]);
+        }
+
+        [Fact]
+        public void SelectDataWithoutSelectParametersRunsTheProcedureOnce()
+        {
+            Insert(Row("apple", "10", "0"), Row("pear", "20", "0"));
+            DataSet dataSet = new DataSet();
+
+            Assert.Equal(2, process.SelectData(dataSet, "Items", "item_summary", "<ParametersInfo></ParametersInfo>"));
+            Assert.Equal(2, process.SelectData(dataSet, "Others", "item_summary", "<ParametersInfo/>"));
+            Assert.Equal("pear", dataSet.Tables["Items"].Rows[1]["ItemName"]);
+        }
+
+        [Fact]
+        public void ConnectionOpensAgainAfterClose()
+        {
+            process.ConnectionClose();
+            process.ConnectionOpen();
+            Insert(Row("apple", "10", "0"));
+
+            Assert.Equal("apple|\t10|\t|\n", Prices());
         }
 
         [Fact]

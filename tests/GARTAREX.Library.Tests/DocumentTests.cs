@@ -86,13 +86,17 @@ namespace GARTAREX.Library.Tests
             table.Columns.Add("Number", typeof(int));
             table.Columns.Add("Text", typeof(string));
             table.Columns.Add("When", typeof(DateTime));
-            table.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value);
+            table.Columns.Add("Flag", typeof(bool));
+            table.Columns.Add("Key", typeof(Guid));
+            table.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
 
             process.RemoveDBNullFromDataTable(table);
 
             Assert.Equal(0, table.Rows[0]["Number"]);
             Assert.Equal("", table.Rows[0]["Text"]);
             Assert.Equal(DBNull.Value, table.Rows[0]["When"]);
+            Assert.Equal(DBNull.Value, table.Rows[0]["Flag"]);
+            Assert.Equal(DBNull.Value, table.Rows[0]["Key"]);
             Assert.Equal(DataRowState.Unchanged, table.Rows[0].RowState);
         }
     }
