@@ -498,7 +498,7 @@ namespace GARTAREX.Library
 						{
 							if(command.Parameters[i].Direction != ParameterDirection.Input)
 							{
-								this.doc.SelectSingleNode(nodeName).ChildNodes.Item(i).InnerXml = command.Parameters[i].Value.ToString();
+								this.doc.SelectSingleNode(nodeName).ChildNodes.Item(i).InnerText = command.Parameters[i].Value.ToString();
 							}
 						}
 					}

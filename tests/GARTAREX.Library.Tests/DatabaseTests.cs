@@ -90,6 +90,10 @@ namespace GARTAREX.Library.Tests
             process.ExecuteOut("item_count", ref xml);
 
             Assert.Equal(new[] { "20", "2" }, process.GetOutParamValue(xml, ParameterTypeEnum.Execute));
+
+            string label = Info(Section("ExecuteParameters", new[] { "@NewName:NVarChar:50", "@Label:NVarChar:60:Output" }, Row("R", "-")));
+            process.ExecuteOut("item_label", ref label);
+            Assert.Equal("R & <co>", process.GetOutParamValue(label, ParameterTypeEnum.Execute, 1));
         }
 
         [Fact]

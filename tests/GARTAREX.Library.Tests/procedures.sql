@@ -22,6 +22,8 @@ CREATE OR REPLACE PROCEDURE item_clear()
     DELETE FROM Item //
 CREATE OR REPLACE PROCEDURE item_count(IN MinPrice INT, OUT ItemCount INT)
     SELECT COUNT(*) INTO ItemCount FROM Item WHERE Price >= MinPrice //
+CREATE OR REPLACE PROCEDURE item_label(IN NewName VARCHAR(50), OUT Label VARCHAR(60))
+    SET Label = CONCAT(NewName, ' & <co>') //
 CREATE OR REPLACE PROCEDURE item_select(IN NamePattern VARCHAR(50))
     SELECT ItemName, Price, Added, Picture FROM Item WHERE ItemName LIKE NamePattern OR ItemName IS NULL ORDER BY Id //
 CREATE OR REPLACE PROCEDURE item_prices(IN NamePattern VARCHAR(50))
