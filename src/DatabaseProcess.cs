@@ -604,17 +604,12 @@ namespace GARTAREX.Library
 				{
 					ParametersCollectionAssembly parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Select); 
 					int returnValue = 0;
-					if(parameters!=null)
+					if(parameters!=null && parameters[ParameterTypeEnum.Select]!=null)
 					{
-						if(parameters[ParameterTypeEnum.Select]!=null)
-						{
-							// Only the first Row of SelectParameters is used. Any extra Rows are
-							// ignored.
-							Parameters _SelectParameters = parameters[ParameterTypeEnum.Select][0]; 
-							returnValue += this.Select(dataSet, selectSP, _SelectParameters);
-						}
-						else
-							returnValue += this.Select(dataSet, selectSP, null);
+						// Only the first Row of SelectParameters is used. Any extra Rows are
+						// ignored.
+						Parameters _SelectParameters = parameters[ParameterTypeEnum.Select][0]; 
+						returnValue += this.Select(dataSet, selectSP, _SelectParameters);
 					}
 					else
 						returnValue += this.Select(dataSet, selectSP, null);
@@ -645,15 +640,10 @@ namespace GARTAREX.Library
 
 				ParametersCollectionAssembly _Parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Select); 
 				int _ReturnValue = 0;
-				if(_Parameters!=null)
+				if(_Parameters!=null && _Parameters[ParameterTypeEnum.Select]!=null)
 				{
-					if(_Parameters[ParameterTypeEnum.Select]!=null)
-					{
-						Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
-						_ReturnValue += this.Select(sourceTable, selectSP, _SelectParameters);
-					}
-					else
-						_ReturnValue += this.Select(sourceTable, selectSP, null);
+					Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
+					_ReturnValue += this.Select(sourceTable, selectSP, _SelectParameters);
 				}
 				else
 					_ReturnValue += this.Select(sourceTable, selectSP, null);
@@ -697,15 +687,10 @@ namespace GARTAREX.Library
 
 				ParametersCollectionAssembly _Parameters = this.XMLtoParametersCollectionAssembly(parameter, ParameterTypeEnum.Select); 
 				int _ReturnValue = 0;
-				if(_Parameters!=null)
+				if(_Parameters!=null && _Parameters[ParameterTypeEnum.Select]!=null)
 				{
-					if(_Parameters[ParameterTypeEnum.Select]!=null)
-					{
-						Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
-						_ReturnValue += this.Select(dataSet, selectSP, _SelectParameters);
-					}
-					else
-						_ReturnValue += this.Select(dataSet, selectSP, null);
+					Parameters _SelectParameters = _Parameters[ParameterTypeEnum.Select][0]; 
+					_ReturnValue += this.Select(dataSet, selectSP, _SelectParameters);
 				}
 				else
 					_ReturnValue += this.Select(dataSet, selectSP, null);
