@@ -154,8 +154,8 @@ namespace GARTAREX.Library
 				// 1. Insert
 				if(parameters[ParameterTypeEnum.Insert]!=null)
 				{
-					foreach(Parameters _DeleteParameters in parameters[ParameterTypeEnum.Insert])
-						returnValue += this.ExecuteParam(insertSP, _DeleteParameters, ParameterTypeEnum.Insert);
+					foreach(Parameters _InsertParameters in parameters[ParameterTypeEnum.Insert])
+						returnValue += this.ExecuteParam(insertSP, _InsertParameters, ParameterTypeEnum.Insert);
 
 				}
 				// 2. Delete
