@@ -765,11 +765,11 @@ namespace GARTAREX.Library
         /// </summary>
         Update = 16 | 2,
         /// <summary>
-        /// subStringExecution를 처리하려 합니다.
+        /// Execute를 처리하려 합니다.
         /// </summary>
         Execute = 32 | 2,
         /// <summary>
-        /// headStringCode를 처리하려 합니다.
+        /// Code를 처리하려 합니다.
         /// </summary>
         Code = 64 | 4 | 2,
         /// <summary>
