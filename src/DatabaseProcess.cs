@@ -229,7 +229,7 @@ namespace GARTAREX.Library
 
 				// The returned XML has the output values written into the first Row of each
 				// section that ran.
-				parameter = this.doc.InnerXml.ToString();
+				parameter = this.doc.InnerXml;
 
 				return returnValue;
 			}
@@ -383,7 +383,7 @@ namespace GARTAREX.Library
 					int rowsCount = xDoc.SelectNodes("//" + getParameterTypeToString(pParamType) + "//Rows//Value").Count / paramCount - 1;
 					
 					for(int j = 0; j <= rowsCount; j++)
-						xDoc.SelectNodes("//" + getParameterTypeToString(pParamType) + "//Rows//Value").Item(j * paramCount + paramNameIndex).InnerText = pParamSetString;;
+						xDoc.SelectNodes("//" + getParameterTypeToString(pParamType) + "//Rows//Value").Item(j * paramCount + paramNameIndex).InnerText = pParamSetString;
 					return xDoc.OuterXml;
 				}
 			}
@@ -558,7 +558,7 @@ namespace GARTAREX.Library
 					returnValue += this.ExecuteParam(ExecuteSP, null, ParameterTypeEnum.Execute);
 				}
 
-				parameter = this.doc.InnerXml.ToString();
+				parameter = this.doc.InnerXml;
 				
 				return returnValue;
 			}
@@ -615,12 +615,12 @@ namespace GARTAREX.Library
 						returnValue += this.Select(dataSet, selectSP, null);
 					for(int i=0;i<tableNames.Length;i++)
 					{
-						if(tableNames.GetValue(i).ToString().Trim() == "" || tableNames.GetValue(i).ToString() == null)
+						if(tableNames[i].Trim() == "" || tableNames[i] == null)
 							tableNames[i] = "RESULT" + i.ToString();
 						// Result sets map to tables by position, so the number of names must not
 						// exceed the number of tables filled.
 						if(dataSet.Tables[i] != null)
-							dataSet.Tables[i].TableName = tableNames.GetValue(i).ToString();
+							dataSet.Tables[i].TableName = tableNames[i];
 						RemoveDBNullFromDataTable(dataSet.Tables[i]);
 					}
 
@@ -1376,7 +1376,7 @@ namespace GARTAREX.Library
 						while(reader.Name == "Value")
 						{
 								//파라미터의 갯수만큼 값을 추가시킴
-								_Parameter[iLoop1].Value = reader.ReadString().ToString();
+								_Parameter[iLoop1].Value = reader.ReadString();
 
 								// The literal text "DBNULL" is the marker for a database NULL.
 								if(_Parameter[iLoop1].Value.ToString() == "DBNULL")
