@@ -309,9 +309,7 @@ namespace GARTAREX.Library
 				// entry per Row is returned.
 				if(xPDoc.SelectNodes("//Row").Count == 1)
 				{
-					string value;
-					value = xPDoc.SelectNodes("//Row//Value").Item(paramNameIndex).InnerText;
-					return value;
+					return xPDoc.SelectNodes("//Row//Value").Item(paramNameIndex).InnerText;
 				}
 				else
 				{
@@ -1121,8 +1119,7 @@ namespace GARTAREX.Library
 						// after the handler runs. Without a handler no decoding happens.
 						if((parameters[i].SqlDbType.ToString() == "Image" || parameters[i].SqlDbType.ToString() == "Binary" || parameters[i].SqlDbType.ToString() == "VarBinary") && args.Parameters[i].Value != null && args.Parameters[i].Value != DBNull.Value)
 						{
-							byte[] b = Convert.FromBase64String(args.Parameters[i].Value.ToString());
-							args.Parameters[i].Value = b;
+							args.Parameters[i].Value = Convert.FromBase64String(args.Parameters[i].Value.ToString());
 						}
 					}
 
